@@ -136,6 +136,8 @@ public class GameManager : MonoBehaviour {
 		}
 	}
 	public void Retry(){
+		// As in Home: Invoke uses scaled time, so time must run for the reload to come while paused.
+		Time.timeScale=1;
 		Invoke("RetryLevel",1.0f);
 
 	}

@@ -15,6 +15,7 @@ public class PushNotificator : MonoBehaviour {
 
         // Tester status is reported as tag "testertimuz" with "1" or "0".
         GameConfigs2015.TesterEventIm += new GameConfigs2015.TesterIam(imtester);
+        ShowLocalNotification(0);
 
     }
 
@@ -100,7 +101,7 @@ public class PushNotificator : MonoBehaviour {
     }
 
 	public static void ClearLocalNotifications(){
-		
+		LocalNotification.CancelAll();
 	}
 
     //Wkly Local notification
@@ -114,7 +115,9 @@ public class PushNotificator : MonoBehaviour {
         {
             wklyNotificationID = PlayerPrefs.GetInt("wklyNotificationID");
         }
-        PlayerPrefs.GetInt("wklyNotificationID", wklyNotificationID);
+        wklyNotificationID++;
+        LocalNotification.SendNotification(wklyNotificationID, seconds, localNotifList[rnd]);
+        PlayerPrefs.SetInt("wklyNotificationID", wklyNotificationID);
     }
     private static string localNotifText = "Lives full - Come back to Pastry Mania..!";
     private static string[] localNotifList =new string[] {
