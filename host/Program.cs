@@ -106,7 +106,7 @@ public static class Program
     /// <summary>A UI button: the first active behaviour with that public method gets the call.</summary>
     static void Click(string method, string arg)
     {
-        foreach (var b in Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()))
+        foreach (var b in Engine.ActiveBehaviours)
         {
             var m = b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public);
             if (m == null) continue;

@@ -21,13 +21,13 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> Objects => objects;
 
-        /// <summary>A fresh engine: no scenes, objects, time, input or output.</summary>
+        /// <summary>The behaviours of every GameObject active in the hierarchy.</summary>
+        public static IEnumerable<MonoBehaviour> ActiveBehaviours => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>());
+
+        /// <summary>A fresh engine: no scenes, time, input or output; the first Load clears the old objects.</summary>
         public static void Reset()
         {
-            foreach (var o in objects.ToList()) Remove(o);
             scenes.Clear();
-            invokes.Clear();
-            destroys.Clear();
             now = 0;
             Time.timeScale = 1;
             pendingScene = -1;
@@ -59,7 +59,7 @@ namespace UnityEngine
         {
             Time.deltaTime = Time.timeScale / 60f;
             now += Time.deltaTime;
-            var live = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+            var live = ActiveBehaviours.ToList();
             foreach (var b in live.Where(b => !b.awoken)) { b.awoken = true; Call(b, "Awake"); }
             foreach (var b in live.Where(b => !b.started)) { b.started = true; Call(b, "Start"); }
             foreach (var b in live.Where(b => !b.destroyed && b.gameObject.activeInHierarchy)) Call(b, "Update");
