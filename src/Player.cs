@@ -69,6 +69,8 @@ public class Player : MonoBehaviour
         {
             startpos = Camera.main.ScreenToViewportPoint(Input.mousePosition);
             starttime = Time.time;
+            // A new press drops the last drag, so a release flips only on a drag measured since.
+            diffx = diffy = 0;
 
             if (!flipped && !dead && GameManager.instance.unlocked && !pressed)
             {

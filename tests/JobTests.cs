@@ -176,11 +176,16 @@ public class JobTests
         Assert.False(GameManager.instance.rightimg.gameObject.activeSelf);
         Run("wait 1.5");
         Assert.Equal(0, GameManager.score);
+        Input.mouseDown = true; // pressed in flight, released after the landing: no new flip
+        Engine.Frame();
         Run("wait 1");
         Assert.Equal(1, GameManager.score);
         Assert.Equal(21, Coins);
         Assert.Equal(1, PlayerPrefs.GetInt("BestScore"));
         Assert.InRange(P.sceneobjs[1].transform.position.y, 1.5f, 3.2f);
+        Input.mouseUp = true;
+        Engine.Frame();
+        Assert.DoesNotContain("sound swipe", Run("wait 3"));
     }
 
     [Theory]
