@@ -27,8 +27,8 @@ public class IceCube : MonoBehaviour {
 	}
 	void Update () {
 		if(no==2){
-			// Direction reverses once local x leaves ±0.5. It moves at 1 unit per second.
-			if(obj.transform.localPosition.x<-0.5f || obj.transform.localPosition.x>0.5f){
+			// Direction reverses once local x leaves ±0.5 heading outward. It moves at 1 unit per second.
+			if((obj.transform.localPosition.x<-0.5f && speed>0) || (obj.transform.localPosition.x>0.5f && speed<0)){
 				speed=-speed;
 			}
 			obj.gameObject.transform.Translate(Vector3.left*speed*Time.deltaTime);
