@@ -93,7 +93,8 @@ public class LevelComplete : MonoBehaviour {
                         if (result.ToString() == "Finished")
 						{
                             PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins") + 10); // Coins increase by 10
-							gameConfigs.mee.jarToast("Congratulations! +10 cubes added.");
+							if(gameConfigs.mee != null)
+								gameConfigs.mee.jarToast("Congratulations! +10 cubes added.");
                         }
                     }
                 });

@@ -54,7 +54,8 @@ public class PushNotificator : MonoBehaviour {
                 currentCoins += num;
                 PlayerPrefs.SetInt(GlobalVariables.sTotalCoinsAvaliable, currentCoins);
 				
-				gameConfigs.mee.jarToast(additionalData["coins"].ToString()+ " Coins added successfully..");
+				if(gameConfigs.mee != null)
+					gameConfigs.mee.jarToast(additionalData["coins"].ToString()+ " Coins added successfully..");
             }
 			
             if (additionalData.ContainsKey("train"))
