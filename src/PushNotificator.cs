@@ -19,6 +19,11 @@ public class PushNotificator : MonoBehaviour {
 
     }
 
+    void OnDestroy()
+    {
+        GameConfigs2015.TesterEventIm -= imtester;
+    }
+
     private void imtester(bool iam)
     {
         if (iam)

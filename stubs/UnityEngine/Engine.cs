@@ -97,6 +97,7 @@ namespace UnityEngine
 
         static void Remove(Object o)
         {
+            if (o is MonoBehaviour b && b.awoken && !b.destroyed) Call(b, "OnDestroy");
             o.destroyed = true;
             if (o is Component c)
                 c.gameObject.components.Remove(c);
@@ -104,8 +105,7 @@ namespace UnityEngine
             {
                 foreach (var child in go.transform.children.ToList()) Remove(child.gameObject);
                 go.transform.parent = null;
-                foreach (var k in go.components) k.destroyed = true;
-                go.components.Clear();
+                foreach (var k in go.components.ToList()) Remove(k);
                 objects.Remove(go);
             }
         }
