@@ -33,7 +33,7 @@ public class Player : MonoBehaviour
 
     public static Player instance;
 
-    public static int dd = 1;
+    public static int startcount = 1;
 
     private void Start()
     {
@@ -43,12 +43,12 @@ public class Player : MonoBehaviour
         dead = false;
         instance = this;
 
-        if (dd > 1)
+        if (startcount > 1)
         {
             helpobj[0].gameObject.SetActive(false);
             helpobj[1].gameObject.SetActive(false);
         }
-        dd++;
+        startcount++;
 
         coins = PlayerPrefs.GetInt("Coins");
         no = 0;
@@ -159,7 +159,7 @@ public class Player : MonoBehaviour
                     {
                         player.AddComponent<Rigidbody>();
 
-                        if (dd > 1)
+                        if (startcount > 1)
                         {
                             helpobj[0].gameObject.SetActive(false);
                             helpobj[1].gameObject.SetActive(false);
@@ -336,9 +336,9 @@ public class Player : MonoBehaviour
     /// </summary>
     private void CreateObject()
     {
-        int randide = UnityEngine.Random.Range(0, objs.Length);
+        int randindex = UnityEngine.Random.Range(0, objs.Length);
 
-        createdobject = Instantiate(objs[randide], new Vector3(UnityEngine.Random.Range(-1.7f, 1.7f), 20, 0), transform.rotation) as GameObject;
+        createdobject = Instantiate(objs[randindex], new Vector3(UnityEngine.Random.Range(-1.7f, 1.7f), 20, 0), transform.rotation) as GameObject;
 
         float createdsize = UnityEngine.Random.Range(1.5f, 3.2f);
         newpos = createdsize - 1;
@@ -410,8 +410,8 @@ public class Player : MonoBehaviour
                         player.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionZ;
                         flipped = false;
                         dead = false;
-                        ttt = false;
-                        test = false;
+                        adshown = false;
+                        numberchecked = false;
                     }
                 }
             };
@@ -439,15 +439,15 @@ public class Player : MonoBehaviour
             player.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionZ;
             flipped = false;
             dead = false;
-            ttt = false;
+            adshown = false;
         }
         else
         {
             storeobj.gameObject.SetActive(true);
             iTween.ScaleTo(storeobj.gameObject, iTween.Hash("x", 1, "y", 1, "time", 0.5, "easeType", iTween.EaseType.spring));
-            ttt = false;
+            adshown = false;
         }
-        test = false;
+        numberchecked = false;
     }
 
     public void SaveClose()
@@ -456,14 +456,14 @@ public class Player : MonoBehaviour
         Invoke("ReloadScene", 1);
     }
 
-    bool ttt = false;
+    bool adshown = false;
     public int[] buyprices;
 
     private void ShowAd()
     {
-        if (!ttt)
+        if (!adshown)
         {
-            ttt = true;
+            adshown = true;
             
         }
     }
@@ -475,17 +475,17 @@ public class Player : MonoBehaviour
 
     public Text notext;
     public int no;
-    bool test;
+    bool numberchecked;
 
     /// <summary>
-    /// Runs once per death through the test flag and raises the price step, which stays within
-    /// 1..7; buyprices needs at least 7 entries.
+    /// Runs once per death through the numberchecked flag and raises the price step, which stays
+    /// within 1..7; buyprices needs at least 7 entries.
     /// </summary>
     void CheckNumber()
     {
-        if (!test)
+        if (!numberchecked)
         {
-            test = true;
+            numberchecked = true;
             no++;
             if (no > 7)
             {

@@ -19,7 +19,7 @@ public class JobTests
     {
         PlayerPrefs.DeleteAll();
         GameManager.player = 1;
-        Player.dd = 1;
+        Player.startcount = 1;
         Advertisement.isInitialized = false;
         Advertisement.nextResult = ShowResult.Finished;
         GoogleIAB.answerPaid = false;
