@@ -27,7 +27,7 @@ public class GameManager : MonoBehaviour {
 
 	public Image panelimage;
 	public Sprite[] panelimages;
-	public static int n1;
+	public static int panelindex;
 
 	void Awake(){
 		if(gameConfigs.mee != null){
@@ -38,9 +38,9 @@ public class GameManager : MonoBehaviour {
 		// Character 1 is always unlocked. The others are unlocked when PlayerPrefs key "Player<n>"
 		// equals 1.
 		PlayerPrefs.SetInt("Player1",1);
-		// n1 is static so LevelComplete can show the same panel sprite.
-		n1=Random.Range(0,panelimages.Length);
-		panelimage.GetComponent<Image>().sprite=panelimages[n1];
+		// panelindex is static so LevelComplete can show the same panel sprite.
+		panelindex=Random.Range(0,panelimages.Length);
+		panelimage.GetComponent<Image>().sprite=panelimages[panelindex];
 		instance=this;
 		CheckLocks();
 		bestscoretext.text="BEST: "+PlayerPrefs.GetInt("BestScore").ToString();

@@ -26,7 +26,7 @@ public class LevelComplete : MonoBehaviour {
 			Advertisement.Initialize ("YOUR_UNITY_ADS_GAME_ID", false);//'false' turns test mode off
 		}
 		// Uses the background picked in the game scene, so both panels match.
-		panel.gameObject.GetComponent<Image>().sprite=panelimages[GameManager.n1];
+		panel.gameObject.GetComponent<Image>().sprite=panelimages[GameManager.panelindex];
 		score.text=GameManager.score.ToString();
 		bestscore.text=PlayerPrefs.GetInt("BestScore").ToString();
 

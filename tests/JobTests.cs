@@ -338,7 +338,7 @@ public class JobTests
     {
         Play();
         Run(Flip, "wait 3");
-        var panel = "Panel: panel" + (GameManager.n1 + 1);
+        var panel = "Panel: panel" + (GameManager.panelindex + 1);
         Assert.Contains("ad 2 for the levelcomplete page", GiveUp());
         var shown = Run("show");
         Assert.Contains("Score: 1 (", shown);
