@@ -74,8 +74,7 @@ public class PushNotificator : MonoBehaviour {
                 string newTrainsData = trainsCurrentData.Insert(num, "1");
                 PlayerPrefs.SetString(GlobalVariables.sTrainsUnlockedString, newTrainsData);
 
-                string trainsNdwdata = PlayerPrefs.GetString(GlobalVariables.sTrainsUnlockedString);
-                Debug.Log("trains push data " + trainsNdwdata);
+                Debug.Log("trains push data " + newTrainsData);
             }
         }
         else
@@ -86,9 +85,9 @@ public class PushNotificator : MonoBehaviour {
     }
 	
 
-    public static void setPushTag(string keyyy, string valuee)
+    public static void setPushTag(string key, string value)
     {
-        OneSignal.SendTag(keyyy, valuee);
+        OneSignal.SendTag(key, value);
     }
 
 
@@ -100,7 +99,7 @@ public class PushNotificator : MonoBehaviour {
 		// 1296000.
 		for (int i = 1; i < 6; i++) {
 
-            ShowwklylNotification(i * 3 * 24 * 60 * 60);
+            ShowWeeklyNotification(i * 3 * 24 * 60 * 60);
 
         }
 
@@ -110,8 +109,8 @@ public class PushNotificator : MonoBehaviour {
 		LocalNotification.CancelAll();
 	}
 
-    //Wkly Local notification
-    public static void ShowwklylNotification(int seconds)
+    //Weekly local notification
+    public static void ShowWeeklyNotification(int seconds)
     {
         int rnd = UnityEngine.Random.Range(0, localNotifList.Length);
         Debug.Log("----wklyNotification rnd::" + rnd);
