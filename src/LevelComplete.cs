@@ -30,8 +30,8 @@ public class LevelComplete : MonoBehaviour {
 		score.text=GameManager.score.ToString();
 		bestscore.text=PlayerPrefs.GetInt("BestScore").ToString();
 
-		// The best score is resubmitted on every completion. The leaderboard call takes a long.
-		Prime31.PlayGameServices.submitScore(GSConfig.LeaderBoardID,(long)PlayerPrefs.GetInt("BestScore"),string.Empty);
+		// The best score is resubmitted on every completion.
+		Prime31.PlayGameServices.submitScore(GSConfig.LeaderBoardID,PlayerPrefs.GetInt("BestScore"),string.Empty);
 
 		// The gameConfigs actions run after a short delay and are skipped when that instance is
 		// null.

@@ -21,7 +21,7 @@ public class Menu : MonoBehaviour {
 			// Ad actions, extra buttons and the score submit run only when gameConfigs.mee exists.
 			gameConfigs.mee.runActions(gameConfigs.MENU_page, 1);
 			PlusButtonsAPIExample.mee.ShoweButtons();
-			Prime31.PlayGameServices.submitScore(GSConfig.LeaderBoardID,(long)PlayerPrefs.GetInt("BestScore"),string.Empty);
+			Prime31.PlayGameServices.submitScore(GSConfig.LeaderBoardID,PlayerPrefs.GetInt("BestScore"),string.Empty);
 		}
 
 		// An absent "Dummy" key reads as 0, so this first-run setup happens once. It unlocks

@@ -139,7 +139,6 @@ public class Player : MonoBehaviour
                     sceneobjs[0].gameObject.AddComponent<Rigidbody>();
                     dummyobj = sceneobjs[0];
                     Invoke("DestroyDummy", 1);
-                    sceneobjs[0] = null;
                     sceneobjs[0] = createdobject;
                     sceneobjs[1] = null;
 

@@ -16,7 +16,7 @@ public class Store : MonoBehaviour
 
         for(int ii =0; ii < BuyPrices.Length; ii++)
         {
-            BuyPrices[ii].text = PlayerPrefs.GetString(InAppPurchaseManager.allSkus[(ii + 1)], "BUY");
+            BuyPrices[ii].text = PlayerPrefs.GetString(InAppPurchaseManager.allSkus[ii + 1], "BUY");
         }
     }
 
